@@ -72,9 +72,7 @@ public class Battle : MonoBehaviour {
 			// Column x of the skill table for the current level gives the uses of skill x+1; zero
 			// leaves that button as it was.
 			if (int.Parse (Database.SDatas [Save.sa.Level] [x]) > 0) {
-				// Visibility follows column 0, the first skill's uses, not column x, so every
-				// positive skill shows or hides together.
-				transform.Find ("Skill/" + (x + 1)).gameObject.SetActive (0 < int.Parse (Database.SDatas [Save.sa.Level] [0]));
+				transform.Find ("Skill/" + (x + 1)).gameObject.SetActive (0 < int.Parse (Database.SDatas [Save.sa.Level] [x]));
 				Skill [x].text = Status.skill [x] + "回";
 			}
 		}

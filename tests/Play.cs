@@ -21,6 +21,14 @@ public static class Play {
 		return GameObject.Find(name).GetComponent<Text>().text;
 	}
 
+	// From town into the area's dungeon, then into a battle with the enemy, as a step would start it.
+	public static void Fight (int area, int enemy) {
+		Click("OnAdventure", "OnMove" + area, "OnOK");
+		Dungeon.EnemyNo = enemy;
+		GameObject.Find("Dungeon").GetComponent<Dungeon>().StartCoroutine("BattleIn");
+		Host.Run();
+	}
+
 	public static void Click (params string[] handlers) {
 		foreach (string handler in handlers) {
 			Assert.True(Host.Click(handler), handler);
