@@ -40,10 +40,10 @@ public class CityTest {
 		Assert.Equal("お金が足りない！", Play.Text("品物"));
 		Assert.Equal(new[] { 40, 1, 0 }, new[] { Save.sa.money, Save.sa.weapon[0], Save.sa.weapon[1] });
 
-		// (level 1 + power 3) × 4 − defence 1 × 2 = 14, times 0.9 to 1.1.
+		// (level 1 + power 3) × 4 − defence 0 × 2 = 16, times 0.9 to 1.1.
 		Play.Fight(1, 3);
 		Battle.HP = 100;
 		Play.Click("OnAtack");
-		Assert.InRange(100 - Battle.HP, 12, 15);
+		Assert.InRange(100 - Battle.HP, 14, 17);
 	}
 }

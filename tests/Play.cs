@@ -24,6 +24,10 @@ public static class Play {
 	// From town into the area's dungeon, then into a battle with the enemy, as a step would start it.
 	public static void Fight (int area, int enemy) {
 		Click("OnAdventure", "OnMove" + area, "OnOK");
+		Meet(enemy);
+	}
+
+	public static void Meet (int enemy) {
 		Dungeon.EnemyNo = enemy;
 		GameObject.Find("Dungeon").GetComponent<Dungeon>().StartCoroutine("BattleIn");
 		Host.Run();
