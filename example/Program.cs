@@ -119,7 +119,7 @@ public static class Host {
 		for (int x = 1; x <= 6; x++) {
 			Button(shopPanel, "" + x, "OnItem" + x);
 		}
-		Button(shopPanel, "決定", "OnBuy").SetActive(false);
+		Button(shopPanel, "決定", "OnBuy");
 		shop.obj = new GameObject("カーソル", shopPanel);
 		shop.Item = Label(shopPanel, "品物");
 

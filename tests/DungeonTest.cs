@@ -37,8 +37,7 @@ public class DungeonTest {
 				}
 				if (GameObject.Find("Battle") != null) {
 					while (Engine.scene == "Dungeon" && GameObject.Find("Battle") != null) {
-						Battle.HP = 1;
-						Play.Click("OnAtack");
+						Play.Win();
 					}
 				} else if (message.EndsWith("G手に入れた！")) {
 					Assert.InRange(int.Parse(message.Split('G')[0]), (15 * area - 5) * 8 / 10, (15 * area - 5) * 12 / 10);

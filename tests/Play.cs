@@ -33,6 +33,12 @@ public static class Play {
 		Host.Run();
 	}
 
+	// The enemy falls to the next attack.
+	public static void Win () {
+		Battle.HP = 1;
+		Click("OnAtack");
+	}
+
 	public static void Click (params string[] handlers) {
 		foreach (string handler in handlers) {
 			Assert.True(Host.Click(handler), handler);

@@ -3,18 +3,13 @@ using Xunit;
 
 public class WinTest {
 
-	static void Win () {
-		Battle.HP = 1;
-		Play.Click("OnAtack");
-	}
-
 	[Fact]
 	public void WinBringsExpMoneyAndLevels () {
 		Play.NewGame();
 		Save.sa.exp = 1;
 		// ミイラ: 35 EXP and 40G. 1 − 35 = −34, +10 for level 2, +15 for 3, +10 + 5 × 4 for 4.
 		Play.Fight(1, 9);
-		Win();
+		Play.Win();
 		Assert.Equal(new[] { 4, 21, 40, 35, 35 }, new[] { Save.sa.Level, Save.sa.exp, Save.sa.money, Save.sa.status[0], Save.sa.status[1] });
 		Assert.Null(GameObject.Find("Battle"));
 		Assert.Equal("Dungeon", Engine.scene);
@@ -25,11 +20,11 @@ public class WinTest {
 		Play.NewGame();
 		Save.sa.chapter = 2;
 		Play.Fight(1, 4);
-		Win();
+		Play.Win();
 		Assert.Equal("City", Engine.scene);
 		Assert.Equal(2, Save.sa.chapter);
 		Play.Fight(2, 8);
-		Win();
+		Play.Win();
 		Assert.Equal("City", Engine.scene);
 		Assert.Equal(3, Save.sa.chapter);
 	}
@@ -39,10 +34,10 @@ public class WinTest {
 		Play.NewGame();
 		Save.sa.chapter = 6;
 		Play.Fight(6, 24);
-		Win();
+		Play.Win();
 		Assert.Equal(25, Dungeon.EnemyNo);
 		Assert.Equal(int.Parse(Database.EDatas[25][1]), Battle.HP);
-		Win();
+		Play.Win();
 		Assert.Equal("Ending", Engine.scene);
 	}
 
