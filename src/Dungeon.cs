@@ -90,7 +90,7 @@ public class Dungeon : MonoBehaviour {
 		transform.Find ("Back").gameObject.SetActive (false);
 		transform.Find ("Heel").gameObject.SetActive (false);
 		Drop.transform.localPosition = new Vector3 (0, -120, 0);
-		audioSource.PlayOneShot(SE[1]);//フィールド音を止め探索音を流す二段階処理を行い、イベントを発生させる
+		audioSource.Stop();//フィールド音を止め、Moveで探索音を流す二段階処理を行い、イベントを発生させる
 		dungeondrop.text = string.Empty;
 		StartCoroutine ("Move");
 	}
@@ -151,6 +151,7 @@ public class Dungeon : MonoBehaviour {
 			root++;
 			yield return new WaitForSeconds(0.2f);
 		}
+		audioSource.Play ();// 移動が済んだらフィールド音を流し直す
 		switch (Encounter [(root / 10) - 1]) {
 		case 1:
 			DropImag.sprite = DDrop [0];
