@@ -28,7 +28,7 @@ public class Battle : MonoBehaviour {
 	public SpriteRenderer EStateImag;
 	public Sprite[] State = new Sprite[3];
 
-	private bool trun=true;
+	private bool turn=true;
 
 	private int[] PState = new int[2];
 	private int[] EState = new int[2];
@@ -131,7 +131,7 @@ public class Battle : MonoBehaviour {
 			audioSource.PlayOneShot(BSE[0]);
 			transform.Find("Wait").gameObject.SetActive (true);
 			// Each case names a coroutine whose name the enemy table can also hold, since
-			// TrunChange starts enemy actions by string.
+			// TurnChange starts enemy actions by string.
 			switch (Select) {
 			case 1:
 				StartCoroutine ("Fire");
@@ -166,7 +166,7 @@ public class Battle : MonoBehaviour {
 
 
 	IEnumerator Atack() {
-		if (trun) {
+		if (turn) {
 			Battletxt.text = "あなたの攻撃！";
 			// Player attack is level plus the weapon power of weapon[0]; enemy defence is column 3
 			// of its row.
@@ -188,7 +188,7 @@ public class Battle : MonoBehaviour {
 
 		audioSource.PlayOneShot(BSE[2]);
 
-		if (trun) {
+		if (turn) {
 			Battletxt.text = "あなたはファイアを唱えた！";
 			ATK = Save.sa.Level + int.Parse(Database.BDatas[1][Save.sa.weapon[0]]) + 4;
 			DEF = int.Parse(Database.EDatas[Dungeon.EnemyNo][3]);	
@@ -201,10 +201,10 @@ public class Battle : MonoBehaviour {
 
 		// Barrier (state 2) on the target blocks the spell and skips Damage, ending the turn at
 		// once.
-		if ((trun & EState[0] == 2) | (!trun & PState[0] == 2) ) {
+		if ((turn & EState[0] == 2) | (!turn & PState[0] == 2) ) {
 			Battletxt.text += "\nしかし魔法は光の壁に防がれた！";
 			yield return new WaitForSeconds (1f);
-			TrunChange();
+			TurnChange();
 		} else {
 			StartCoroutine ("Damage");
 		}
@@ -227,7 +227,7 @@ public class Battle : MonoBehaviour {
 
 		yield return new WaitForSeconds (0.6f);
 
-		TrunChange();
+		TurnChange();
 	}
 
 
@@ -253,7 +253,7 @@ public class Battle : MonoBehaviour {
 
 		yield return new WaitForSeconds (0.8f);
 
-		TrunChange();
+		TurnChange();
 
 	}
 
@@ -261,7 +261,7 @@ public class Battle : MonoBehaviour {
 
 		audioSource.PlayOneShot(BSE[2]);
 
-		if (trun) {
+		if (turn) {
 			Battletxt.text = "あなたはバリアを唱えた！";
 			yield return new WaitForSeconds (1f);
 			Battletxt.text += "\n魔法を防ぐ壁を張った！";
@@ -296,7 +296,7 @@ public class Battle : MonoBehaviour {
 
 			Enemy.GetComponent<SpriteRenderer> ().color = new Color (255, 255, 255, 1);	
 		}
-		TrunChange();	
+		TurnChange();	
 
 	}
 
@@ -308,23 +308,23 @@ public class Battle : MonoBehaviour {
 
 		yield return new WaitForSeconds (1f);
 
-		if ((trun & EState[0] == 2) | (!trun & PState[0] == 2) ) {
+		if ((turn & EState[0] == 2) | (!turn & PState[0] == 2) ) {
 			Battletxt.text += "\nしかし魔法は光の壁に防がれた！";
 			yield return new WaitForSeconds (1f);
-			TrunChange();
+			TurnChange();
 		} else {
 			// Column 4 equal to 1 makes the enemy immune to Death.
 			if (int.Parse (Database.EDatas [Dungeon.EnemyNo] [4]) == 1) {
 				Battletxt.text += "\n" + Database.EDatas [Dungeon.EnemyNo] [0] + "には効かないようだ";
 				yield return new WaitForSeconds (0.8f);
-				TrunChange ();
+				TurnChange ();
 			} else {
 				Battletxt.text += "\n" + Database.EDatas [Dungeon.EnemyNo] [0] + "の息の根を止めた！";
 				audioSource.PlayOneShot (BSE [1]);
-				// Setting HP to 0 lets TrunChange route to Win without a Damage pass.
+				// Setting HP to 0 lets TurnChange route to Win without a Damage pass.
 				HP = 0;
 				yield return new WaitForSeconds (0.8f);
-				TrunChange ();
+				TurnChange ();
 			}
 		}
 	}
@@ -333,7 +333,7 @@ public class Battle : MonoBehaviour {
 
 		audioSource.PlayOneShot(BSE[2]);
 
-		if (trun) {
+		if (turn) {
 			Battletxt.text = "あなたはフレアを唱えた！";
 			ATK = Save.sa.Level + int.Parse(Database.BDatas[1][Save.sa.weapon[0]]) + 10;
 			DEF = int.Parse(Database.EDatas[Dungeon.EnemyNo][3]);	
@@ -344,10 +344,10 @@ public class Battle : MonoBehaviour {
 		}
 		yield return new WaitForSeconds (1f);
 
-		if ((trun & EState[0] == 2) | (!trun & PState[0] == 2) ) {
+		if ((turn & EState[0] == 2) | (!turn & PState[0] == 2) ) {
 			Battletxt.text += "\nしかし魔法は光の壁に防がれた！";
 			yield return new WaitForSeconds (1f);
-			TrunChange();
+			TurnChange();
 		} else {
 			StartCoroutine ("Damage");
 		}
@@ -377,7 +377,7 @@ public class Battle : MonoBehaviour {
 
 		yield return new WaitForSeconds (1.2f);
 
-		TrunChange();
+		TurnChange();
 
 	}
 
@@ -390,7 +390,7 @@ public class Battle : MonoBehaviour {
 
 		// State 1 is Boost; it adds 4 to attack on the player's turn and 4 to defence on the
 		// enemy's.
-		if (PState[0] == 1 & trun) {
+		if (PState[0] == 1 & turn) {
 			ATK = ATK + 4  ;
 		} 
 		// Attack is scaled by 4 and defence by 2 before subtracting, e.g. ATK 10, DEF 12 gives
@@ -398,7 +398,7 @@ public class Battle : MonoBehaviour {
 		ATK = ATK * 4  ;
 
 
-		if (PState[0] == 1 & !trun) {
+		if (PState[0] == 1 & !turn) {
 			DEF = DEF + 4  ;
 		}
 		DEF = DEF * 2 ;
@@ -410,15 +410,15 @@ public class Battle : MonoBehaviour {
 		// charge apply after it, so guarded hits can reach 0 and charged ones can exceed 999.
 		DMG = Mathf.Clamp(DMG,1,999);
 
-		if (!trun & Guard) {
+		if (!turn & Guard) {
 			DMG = DMG / 4;
 		}
 
-		if(!trun & EState[0]== 3){
+		if(!turn & EState[0]== 3){
 			DMG = DMG * 2;
 		}
 
-		if (trun) {
+		if (turn) {
 			
 			HP = HP - DMG;
 
@@ -436,7 +436,7 @@ public class Battle : MonoBehaviour {
 
 			Save.sa.status[0] = Save.sa.status[0]  - DMG;
 			Battletxt.text += "\nあなたは\n" + DMG + "のダメージを受けた！";		
-			// HP is clamped at 0 so the Lose check in TrunChange sees a non-negative value.
+			// HP is clamped at 0 so the Lose check in TurnChange sees a non-negative value.
 			Save.sa.status[0] = Mathf.Clamp(Save.sa.status[0],0,999);
 
 			for (int x = 0; x < 6; x++) {
@@ -444,11 +444,11 @@ public class Battle : MonoBehaviour {
 			}
 		}
 		yield return new WaitForSeconds (0.3f);
-		TrunChange();	
+		TurnChange();	
 
 	}
 
-	public void TrunChange () {
+	public void TurnChange () {
 
 		Battletxt.text = string.Empty;
 
@@ -472,8 +472,8 @@ public class Battle : MonoBehaviour {
 			GameObject.Find("Dungeon").GetComponent<Dungeon>().StartCoroutine("Win");
 		
 		
-		} else if (trun) {
-			trun = false;
+		} else if (turn) {
+			turn = false;
 			PState [1]--;
 
 			// Enemy actions cycle through columns from 7 on; an empty cell wraps back to column 7.
@@ -485,8 +485,8 @@ public class Battle : MonoBehaviour {
 			StartCoroutine (Database.EDatas [Dungeon.EnemyNo] [7 + EnemySkill]);
 			EnemySkill++;
 		
-		} else if (!trun) {
-			trun = true;
+		} else if (!turn) {
+			turn = true;
 			EState [1]--;
 
 			if (EState [1] <= 0) {	
@@ -529,7 +529,7 @@ public class Battle : MonoBehaviour {
 
 		yield return new WaitForSeconds (1f);
 
-		TrunChange();
+		TurnChange();
 	}
 
 	void Update () {
