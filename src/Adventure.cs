@@ -64,7 +64,7 @@ public class Adventure : MonoBehaviour {
 		audioSource.PlayOneShot(SE);
 		// Row 0 of the text table holds chapter descriptions indexed by DSelect, so column 0 is
 		// never shown here.
-		Map.text = "" + Database.TDatas[0][DSelect];
+		Map.text = Database.TDatas[0][DSelect];
 		transform.Find("Adventure/決定").gameObject.SetActive(true);
 	}
 

@@ -114,7 +114,7 @@ public class Battle : MonoBehaviour {
 		audioSource.PlayOneShot(BSE[0]);
 		transform.Find("Skill/決定").gameObject.SetActive(true);
 
-		Battletxt.text = "" + Database.TDatas[1][Select];
+		Battletxt.text = Database.TDatas[1][Select];
 	}
 		
 	public void OnDo () {

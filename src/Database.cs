@@ -30,7 +30,7 @@ public class Database : MonoBehaviour {
 
 		// Each file must be a TextAsset under a Resources folder; a missing one gives null and
 		// DataLoad.text throws.
-		DataLoad  = Resources.Load(string.Empty + DataFile) as TextAsset;
+		DataLoad  = Resources.Load(DataFile) as TextAsset;
 
 		StringReader reader = new StringReader(DataLoad.text);
 
@@ -45,7 +45,7 @@ public class Database : MonoBehaviour {
 
 		DataFile = "Dungeon";
 
-		DataLoad  = Resources.Load(string.Empty + DataFile) as TextAsset;
+		DataLoad  = Resources.Load(DataFile) as TextAsset;
 
 		reader = new StringReader(DataLoad.text);
 
@@ -57,7 +57,7 @@ public class Database : MonoBehaviour {
 
 		DataFile = "Enemy";
 
-		DataLoad  = Resources.Load(string.Empty + DataFile) as TextAsset;
+		DataLoad  = Resources.Load(DataFile) as TextAsset;
 
 		reader = new StringReader(DataLoad.text);
 
@@ -69,7 +69,7 @@ public class Database : MonoBehaviour {
 
 		DataFile = "Skill";
 
-		DataLoad  = Resources.Load(string.Empty + DataFile) as TextAsset;
+		DataLoad  = Resources.Load(DataFile) as TextAsset;
 
 		reader = new StringReader(DataLoad.text);
 
@@ -81,7 +81,7 @@ public class Database : MonoBehaviour {
 
 		DataFile = "Text";
 
-		DataLoad  = Resources.Load(string.Empty + DataFile) as TextAsset;
+		DataLoad  = Resources.Load(DataFile) as TextAsset;
 
 		reader = new StringReader(DataLoad.text);
 

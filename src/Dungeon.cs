@@ -190,11 +190,10 @@ public class Dungeon : MonoBehaviour {
 		}
 		switch (Encounter [(root / 10) - 1]) {
 		case 1:
-			int money = 0;
 			// For area 3 this is 40, then scaled to between 32 and 48 and cut to an integer.
-			money = 15 * Adventure.DSelect - 5;
+			int money = 15 * Adventure.DSelect - 5;
 			money = (int)(money * UnityEngine.Random.Range(0.8f, 1.2f));
-			dungeondrop.text = string.Empty + money + "G手に入れた！";
+			dungeondrop.text = money + "G手に入れた！";
 			Save.sa.money += money;
 			Save.sa.money = Mathf.Clamp(Save.sa.money, 0, 9999);
 			audioSource.PlayOneShot(SE[2]); // 金音を流す
@@ -308,7 +307,7 @@ public class Dungeon : MonoBehaviour {
 	}
 	void Update () {
 	// 探索情報を都度更新する
-		dungeonroot.text = string.Empty + root + "m";
+		dungeonroot.text = root + "m";
 		heel.text = "回復　" + Status.skill[1];
 		status.text = "Lv" + Save.sa.Level + "　HP" + Save.sa.status [0] + "　" + Save.sa.money + "G";
 	}
