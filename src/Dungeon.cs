@@ -17,7 +17,6 @@ public class Dungeon : MonoBehaviour {
 	// 敵、アイテムの画像
 	public Sprite[] DEnemy = new Sprite[25];
 	public AudioSource audioSource;
-	private int Select;               // 移動距離
 	public GameObject Drop;
 	public GameObject Enemy;
 	// ドロップ、エネミー入手画面
@@ -34,7 +33,7 @@ public class Dungeon : MonoBehaviour {
 		audioSource.clip = DBGM[Adventure.DSelect - 1];
 		// Column 0 of the area row is the number of steps. Encounter holds 25 entries, so it must
 		// not exceed 25.
-		int select = int.Parse(Database.DDatas[Adventure.DSelect][0]);
+		int steps = int.Parse(Database.DDatas[Adventure.DSelect][0]);
 		System.Random rng = new System.Random();
 
 		// Columns 1 to 3 give how many money, monster and healing steps the area has. Each step
@@ -42,8 +41,8 @@ public class Dungeon : MonoBehaviour {
 		// reaches 4, every step left becomes type 4, which is an empty step.
 		int x = 1;
 		int y = int.Parse(Database.DDatas[Adventure.DSelect][x]);
-		for (int b = 0; b < select; b++) {
-			if (b < select - 2) {
+		for (int b = 0; b < steps; b++) {
+			if (b < steps - 2) {
 				while (y == 0 && x < 4) {
 					x++;
 					if (x < 4) {
@@ -52,16 +51,16 @@ public class Dungeon : MonoBehaviour {
 				}
 				Encounter[b] = x;
 				y--;
-			} else if (b == select - 2) {
+			} else if (b == steps - 2) {
 				Encounter[b] = 5;
 			} else {
 				Encounter[b] = 6;
 			}
 		}
-		// Only the first select-2 entries are shuffled, so the warning and the boss stay at the
-		// end. The upper bound of Next is exclusive, so c ranges from b to select-3.
-		for (int b = 0; b < select - 2; b++) {
-			int c = rng.Next (b, select - 2);
+		// Only the first steps-2 entries are shuffled, so the warning and the boss stay at the
+		// end. The upper bound of Next is exclusive, so c ranges from b to steps-3.
+		for (int b = 0; b < steps - 2; b++) {
+			int c = rng.Next (b, steps - 2);
 			int d = Encounter [c];
 			Encounter [c] = Encounter [b];
 			Encounter [b] = d;
